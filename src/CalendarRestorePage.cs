@@ -11,7 +11,6 @@ using Google.Apis.Util.Store;
 using Google.Apis.Http;
 using Google.Apis.Calendar.v3;
 using Google.Apis.Calendar.v3.Data;
-using CubeHelper;
 using System.ComponentModel;
 
 namespace PelveTra
