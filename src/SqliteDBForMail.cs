@@ -122,7 +122,7 @@ namespace PelveTra
                                 sqliteCmd.Parameters.AddWithValue("@LocalPath", mr.RelativeFilePath);
                                 //Update which entry
                                 sqliteCmd.Parameters.AddWithValue("@UID", mr.Uid);
-                                sqliteCmd.Parameters.AddWithValue("@Mailbox", mr.Mailbox);
+                                sqliteCmd.Parameters.AddWithValue("@MAILBOX", mr.Mailbox);
                                 try
                                 {
                                     sqliteCmd.ExecuteNonQuery();
