@@ -28,7 +28,8 @@ namespace Wizard.UI
             m_pagePanel.Dock = DockStyle.Fill;
             m_buttonPanel = new Panel();
             m_buttonPanel.Dock = DockStyle.Bottom;
-            m_buttonPanel.Height = 41;
+            // Sized as the window's bottom strip before the right-anchored buttons go in.
+            m_buttonPanel.Size = new Size(535, 41);
             backButton = AddButton("backButton", "< Back", 244, backButton_Click);
             nextButton = AddButton("nextButton", "Next >", 319, nextButton_Click);
             finishButton = AddButton("finishButton", "Finish", 319, finishButton_Click);
