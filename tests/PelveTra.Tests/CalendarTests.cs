@@ -1,0 +1,131 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Google.Apis.Calendar.v3.Data;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace PelveTra.Tests
+{
+    public class CalendarTests
+    {
+        /// <summary>
+        /// A calendar of the stand-in domain, with its events.
+        /// </summary>
+        private static void AddCalendar(TestDomain d, string account, string id, string summary, params Event[] events)
+        {
+            string folder = Path.Combine(Path.Combine(d.UserFolder(account), "calendar"), id);
+            Directory.CreateDirectory(Path.Combine(folder, "events"));
+            File.WriteAllText(Path.Combine(folder, "calendar.json"), JsonConvert.SerializeObject(new { id, summary }));
+            foreach (Event e in events)
+            {
+                File.WriteAllText(Path.Combine(Path.Combine(folder, "events"), e.Id + ".json"), JsonConvert.SerializeObject(e));
+            }
+        }
+
+        private static Event NewEvent(string id, string summary, DateTime start)
+        {
+            return new Event
+            {
+                Id = id,
+                Summary = summary,
+                Start = new EventDateTime { DateTime = start },
+                End = new EventDateTime { DateTime = start.AddHours(1) }
+            };
+        }
+
+        [Fact]
+        public void BackupWritesEachCalendarsEventsFromTodayOn()
+        {
+            using (var d = new TestDomain())
+            {
+                UserProfile ann = d.AddUser("ann@example.com", "Ann");
+                AddCalendar(d, ann.Account, ann.Account, ann.Account,
+                    NewEvent("e1", "Planning", DateTime.Today.AddDays(2)),
+                    NewEvent("e0", "Last year", DateTime.Today.AddYears(-1)));
+                AddCalendar(d, ann.Account, "team@group.calendar.google.com", "Team", NewEvent("e2", "Offsite", DateTime.Today.AddDays(9)));
+
+                new CalendarBackup(ann).DoBackup(null);
+
+                string folder = CalendarBackupUtility.GetCurrentCalendarBackupFolder(ann);
+                Func<string, string[]> summaries = name => JsonConvert.DeserializeObject<Event[]>(File.ReadAllText(Path.Combine(folder, name + ".json"))).Select(e => e.Summary).ToArray();
+                Assert.Equal(new[] { "Planning" }, summaries(CalendarBackupUtility.GetNormalizedCalendarName(ann.Account)));
+                Assert.Equal(new[] { "Offsite" }, summaries("Team"));
+            }
+        }
+
+        [Fact]
+        public void RestoreTabRestoresTheCheckedEventIntoPelveTraRestoreAndCountsARepeatAsRestored()
+        {
+            using (var d = new TestDomain())
+            {
+                UserProfile ann = d.AddUser("ann@example.com", "Ann");
+                AddCalendar(d, ann.Account, ann.Account, ann.Account,
+                    NewEvent("e1", "Planning", DateTime.Today.AddDays(2)),
+                    NewEvent("e2", "Review", DateTime.Today.AddDays(3)));
+                new CalendarBackup(ann).DoBackup(null);
+
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                using (var form = new Form())
+                {
+                    var page = new CalendarRestorePage();
+                    var tabs = new TabControl();
+                    tabs.TabPages.Add(page);
+                    form.Controls.Add(tabs);
+                    form.Show();
+                    page.InitializeCalendarPage(ann.Account);
+                    // What picking today's bolded date does.
+                    typeof(CalendarRestorePage).GetMethod("backupMonthCalendar_DateSelected", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(page, new object[] { null, new DateRangeEventArgs(DateTime.Today, DateTime.Today) });
+                    ((ListView)page.Controls.Find("calendarListView", true)[0]).Items[0].Selected = true;
+                    var events = (ListView)page.Controls.Find("eventListView", true)[0];
+                    events.Items.Cast<ListViewItem>().Single(i => i.Text == "Review").Checked = true;
+                    var restoreBtn = (Button)page.Controls.Find("restoreBtn", true)[0];
+
+                    Restore(page, restoreBtn);
+                    string calendar = Directory.GetDirectories(Path.Combine(d.UserFolder(ann.Account), "calendar"))
+                        .Single(f => File.ReadAllText(Path.Combine(f, "calendar.json")).Contains("PelveTraRestore"));
+                    Assert.Equal(new[] { "e2.json" }, Directory.GetFiles(Path.Combine(calendar, "events")).Select(Path.GetFileName).ToArray());
+
+                    // The event is there already (409): no error, so the message form is closed.
+                    Restore(page, restoreBtn);
+                    Assert.Null(typeof(CalendarRestorePage).GetField("m_msgForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Clicks Restore and pumps messages until the restore has finished (Restore is enabled
+        /// again). The message form is modal and stays open after an error, so it is closed then.
+        /// </summary>
+        private static void Restore(CalendarRestorePage page, Button restoreBtn)
+        {
+            restoreBtn.PerformClick();
+            Assert.False(restoreBtn.Enabled);
+            DateTime deadline = DateTime.Now.AddMinutes(1);
+            using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    if (restoreBtn.Enabled || DateTime.Now > deadline)
+                    {
+                        foreach (Form f in Application.OpenForms.OfType<RestoreMsgForm>().ToList())
+                        {
+                            f.Close();
+                        }
+                    }
+                };
+                timer.Start();
+                while (!restoreBtn.Enabled && DateTime.Now < deadline)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+            }
+            Assert.True(restoreBtn.Enabled);
+        }
+    }
+}
