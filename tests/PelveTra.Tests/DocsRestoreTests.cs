@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace PelveTra.Tests
+{
+    public class DocsRestoreTests
+    {
+        [Fact]
+        public void RestoreTabUploadsTheCheckedFileAndFolderIntoOnePelveTraRestoreFolder()
+        {
+            using (var d = new TestDomain())
+            {
+                UserProfile ann = d.AddUser("ann@example.com", "Ann");
+                string userFolder = Path.Combine(d.BackupPath, HelperUtilities.GetNormalizedFolderName(ann.Account));
+                string docs = Path.Combine(userFolder, "docs");
+                Directory.CreateDirectory(Path.Combine(docs, "Trips"));
+                Directory.CreateDirectory(Path.Combine(userFolder, "_config"));
+                File.WriteAllText(Path.Combine(docs, "Plan.docx"), "plan");
+                File.WriteAllText(Path.Combine(docs, "Notes.txt"), "notes");
+                File.WriteAllText(Path.Combine(Path.Combine(docs, "Trips"), "map.txt"), "map");
+                // The backup recorded Plan.docx as a Google document, so it is converted back.
+                var db = new SqliteDBForDocs(ann.Account);
+                db.CreateSQLiteDBIfNotExist();
+                db.InsertEntryToDB("doc1", "root", "Plan.docx", DocType.Document, DocStatus.Normal);
+
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                using (var form = new Form())
+                {
+                    var page = new DocsRestorePage();
+                    var tabs = new TabControl();
+                    tabs.TabPages.Add(page);
+                    form.Controls.Add(tabs);
+                    form.Show();
+                    page.m_selectedUserAccount = ann.Account;
+                    page.LoadDocs(docs);
+                    var list = (ListView)page.Controls.Find("docsListView", true)[0];
+                    var restoreBtn = (Button)page.Controls.Find("restoreBtn", true)[0];
+                    foreach (ListViewItem item in list.Items)
+                    {
+                        item.Checked = item.Text != "Notes.txt";
+                    }
+                    Restore(restoreBtn);
+
+                    // A second restore puts Notes.txt into the same PelveTraRestore folder.
+                    foreach (ListViewItem item in list.Items)
+                    {
+                        item.Checked = item.Text == "Notes.txt";
+                    }
+                    Restore(restoreBtn);
+                }
+
+                var files = new DocsAPI(ann).GetChangeEntries(null, 100).Items.Select(c => c.File).ToDictionary(f => f.Title);
+                string restoreId = files["PelveTraRestore"].Id;
+                Assert.True(files["PelveTraRestore"].Parents.Single().IsRoot);
+                Assert.Equal("application/vnd.google-apps.document", files["Plan.docx"].MimeType);
+                Assert.All(new[] { "Plan.docx", "Trips", "Notes.txt" }, title => Assert.Equal(restoreId, files[title].Parents.Single().Id));
+                Assert.Equal(files["Trips"].Id, files["map.txt"].Parents.Single().Id);
+            }
+        }
+
+        /// <summary>
+        /// Clicks a restore page's Restore and pumps messages until the restore has finished
+        /// (Restore is enabled again). The message form is modal and stays open after an error,
+        /// so it is closed then.
+        /// </summary>
+        internal static void Restore(Button restoreBtn)
+        {
+            restoreBtn.PerformClick();
+            Assert.False(restoreBtn.Enabled);
+            DateTime deadline = DateTime.Now.AddMinutes(1);
+            using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    if (restoreBtn.Enabled || DateTime.Now > deadline)
+                    {
+                        foreach (Form f in Application.OpenForms.OfType<RestoreMsgForm>().ToList())
+                        {
+                            f.Close();
+                        }
+                    }
+                };
+                timer.Start();
+                while (!restoreBtn.Enabled && DateTime.Now < deadline)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+            }
+            Assert.True(restoreBtn.Enabled);
+        }
+    }
+}
