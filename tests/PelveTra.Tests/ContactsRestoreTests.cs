@@ -17,11 +17,13 @@ namespace PelveTra.Tests
         private static readonly string Carol = Entry("contacts", "c2", "Carol King", "<gd:email address='carol@example.org'/>" + Member("6"));
 
         /// <summary>
-        /// Ann's groups My Contacts and Friends, and her contacts, in the stand-in domain.
+        /// Ann's groups My Contacts and Friends, and her contacts, in the stand-in domain; her
+        /// _config backup folder made, as BackupForm does before a backup.
         /// </summary>
         private static UserProfile AddAnnWithContacts(TestDomain d, params string[] contacts)
         {
             UserProfile ann = d.AddUser("ann@example.com", "Ann");
+            Directory.CreateDirectory(Path.Combine(Path.Combine(d.BackupPath, HelperUtilities.GetNormalizedFolderName(ann.Account)), "_config"));
             string folder = Path.Combine(d.UserFolder(ann.Account), "contacts");
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "groups.xml"), string.Format(FeedFormat,
