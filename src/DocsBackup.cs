@@ -122,6 +122,7 @@ namespace PelveTra
             if (parentIds.Count == 0)
             {
                 parentIds.Add("SharedWithMe");
+                Directory.CreateDirectory(Path.Combine(m_docsBackupFolder, "SharedWithMe"));
             }
 
             IList<DocsRelationEntity> oldRelations = m_sqliteDB.GetEntryRelations(file.Id);
