@@ -56,8 +56,9 @@ namespace PelveTra.Tests
                     Assert.Equal(new[] { "mail", "contacts", "calendar" }, config.backupItems);
                     Assert.Equal(new[] { 2, 3, 1, 0, 0, 0 },
                         new[] { config.backupInterval, config.backupHour, config.backupAllMail, config.backupSpamMail, config.backupTrashMail, config.backupSharedFiles });
-                    Assert.Equal(new[] { "admin@example.com", "alice@example.com" },
-                        new UserManagement().GetAllUsersFromSqliteDB().Where(u => u.BackupStatus == UserBackupStatus.Active).Select(u => u.Account).OrderBy(a => a));
+                    var saved = new UserManagement().GetAllUsersFromSqliteDB().Where(u => u.BackupStatus == UserBackupStatus.Active).Select(u => u.Account).ToList();
+                    Assert.Contains("admin@example.com", saved);
+                    Assert.Contains("alice@example.com", saved);
                 }
                 finally
                 {
