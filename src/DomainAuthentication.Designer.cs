@@ -83,13 +83,13 @@ namespace PelveTra
             this.scopesTextBox.Multiline = true;
             this.scopesTextBox.Name = "scopesTextBox";
             this.scopesTextBox.ReadOnly = true;
-            this.scopesTextBox.Size = new System.Drawing.Size(450, 50);
+            this.scopesTextBox.Size = new System.Drawing.Size(450, 70);
             this.scopesTextBox.TabIndex = 4;
             // 
             // resultLabel
             // 
             this.resultLabel.ForeColor = System.Drawing.Color.Red;
-            this.resultLabel.Location = new System.Drawing.Point(20, 205);
+            this.resultLabel.Location = new System.Drawing.Point(20, 225);
             this.resultLabel.Name = "resultLabel";
             this.resultLabel.Size = new System.Drawing.Size(530, 40);
             this.resultLabel.TabIndex = 5;
