@@ -30,7 +30,7 @@ namespace PelveTra.Tests
                     return list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).OrderBy(a => a).ToArray();
                 };
 
-                Assert.Equal(new[] { "asmith@example.com", "bjones@example.com" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).OrderBy(a => a).ToArray());
+                Assert.Equal(new[] { "asmith@example.com", "bjones@example.com" }, search(""));
                 Assert.Equal(new[] { "bjones@example.com" }, search("BOB"));
                 Assert.Equal(new[] { "asmith@example.com" }, search("asmi"));
             }
