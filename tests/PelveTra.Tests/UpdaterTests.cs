@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using System.IO;
-using System.IO.Compression;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -26,13 +25,14 @@ namespace PelveTra.Tests
             string unpacked = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "updater-test.txt");
             try
             {
-                Directory.CreateDirectory(server);
+                string content = Path.Combine(server, "content");
+                Directory.CreateDirectory(content);
+                File.WriteAllText(Path.Combine(content, "updater-test.txt"), version);
                 File.WriteAllText(Path.Combine(server, "version.txt"), version);
-                using (ZipArchive zip = ZipFile.Open(Path.Combine(server, "PelveTra-" + version + ".zip"), ZipArchiveMode.Create))
-                using (StreamWriter writer = new StreamWriter(zip.CreateEntry("updater-test.txt").Open()))
-                {
-                    writer.Write(version);
-                }
+                // ZipFile by name, as this project doesn't reference System.IO.Compression.FileSystem.
+                Type.GetType("System.IO.Compression.ZipFile, System.IO.Compression.FileSystem, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089")
+                    .GetMethod("CreateFromDirectory", new[] { typeof(string), typeof(string) })
+                    .Invoke(null, new object[] { content, Path.Combine(server, "PelveTra-" + version + ".zip") });
 
                 WithUpdaterForm(new Uri(server).AbsoluteUri, (form, status) =>
                 {
