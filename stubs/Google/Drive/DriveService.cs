@@ -81,12 +81,16 @@ namespace Google.Apis.Drive.v2
                 .OrderBy(path => IOFile.GetLastWriteTimeUtc(path))
                 .Select(path => new KeyValuePair<string, JObject>(path, JObject.Parse(IOFile.ReadAllText(path))))
                 .ToList();
-            long largest = files.Max(f => (long?)f.Value["changeId"]) ?? 0;
+            // The largest id ever given is kept, so a file edited by hand never gets its old id back.
+            string largestPath = Path.Combine(folder, "largestChangeId");
+            long largest = Math.Max(files.Max(f => (long?)f.Value["changeId"]) ?? 0,
+                IOFile.Exists(largestPath) ? long.Parse(IOFile.ReadAllText(largestPath)) : 0);
             foreach (KeyValuePair<string, JObject> file in files.Where(f => f.Value["changeId"] == null))
             {
                 file.Value["changeId"] = ++largest;
                 IOFile.WriteAllText(file.Key, file.Value.ToString());
             }
+            IOFile.WriteAllText(largestPath, largest.ToString());
 
             return files.Select(f => new Change
             {
@@ -136,8 +140,7 @@ namespace Google.Apis.Drive.v2
                 ["mimeType"] = mimeType,
                 ["parents"] = new JArray(parents),
                 ["owners"] = new JArray(ServiceAccountCredential.ActingUser(m_initializer)),
-                ["shared"] = false,
-                ["changeId"] = (ReadChanges().Select(c => c.Id).LastOrDefault() ?? 0) + 1
+                ["shared"] = false
             };
             string id = Guid.NewGuid().ToString("N");
             string folder = DriveFolder();
@@ -146,6 +149,8 @@ namespace Google.Apis.Drive.v2
                 IOFile.WriteAllBytes(Path.Combine(folder, id + ".content"), content);
             }
             IOFile.WriteAllText(Path.Combine(folder, id + ".json"), json.ToString());
+            // The new file, having no change id yet, gets the next one.
+            ReadChanges();
             return GetFile(id);
         }
 
