@@ -85,47 +85,16 @@ namespace PelveTra.Tests
                     events.Items.Cast<ListViewItem>().Single(i => i.Text == "Review").Checked = true;
                     var restoreBtn = (Button)page.Controls.Find("restoreBtn", true)[0];
 
-                    Restore(page, restoreBtn);
+                    DocsRestoreTests.Restore(restoreBtn);
                     string calendar = Directory.GetDirectories(Path.Combine(d.UserFolder(ann.Account), "calendar"))
                         .Single(f => File.ReadAllText(Path.Combine(f, "calendar.json")).Contains("PelveTraRestore"));
                     Assert.Equal(new[] { "e2.json" }, Directory.GetFiles(Path.Combine(calendar, "events")).Select(Path.GetFileName).ToArray());
 
                     // The event is there already (409): no error, so the message form is closed.
-                    Restore(page, restoreBtn);
+                    DocsRestoreTests.Restore(restoreBtn);
                     Assert.Null(typeof(CalendarRestorePage).GetField("m_msgForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page));
                 }
             }
-        }
-
-        /// <summary>
-        /// Clicks Restore and pumps messages until the restore has finished (Restore is enabled
-        /// again). The message form is modal and stays open after an error, so it is closed then.
-        /// </summary>
-        private static void Restore(CalendarRestorePage page, Button restoreBtn)
-        {
-            restoreBtn.PerformClick();
-            Assert.False(restoreBtn.Enabled);
-            DateTime deadline = DateTime.Now.AddMinutes(1);
-            using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    if (restoreBtn.Enabled || DateTime.Now > deadline)
-                    {
-                        foreach (Form f in Application.OpenForms.OfType<RestoreMsgForm>().ToList())
-                        {
-                            f.Close();
-                        }
-                    }
-                };
-                timer.Start();
-                while (!restoreBtn.Enabled && DateTime.Now < deadline)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(10);
-                }
-            }
-            Assert.True(restoreBtn.Enabled);
         }
     }
 }
