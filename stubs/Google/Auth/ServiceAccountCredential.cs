@@ -4,8 +4,6 @@
 // domain (STANDIN_CLOUD) doesn't hold.
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
@@ -20,7 +18,7 @@ namespace Google.Apis.Auth.OAuth2
     /// <summary>
     /// A service account acting as User, with the scopes it asks for.
     /// </summary>
-    public class ServiceAccountCredential : IConfigurableHttpClientInitializer, IHttpExecuteInterceptor
+    public class ServiceAccountCredential : IConfigurableHttpClientInitializer
     {
         /// <summary>
         /// The service account's email, the scopes, the impersonated user and the private key.
@@ -81,17 +79,10 @@ namespace Google.Apis.Auth.OAuth2
         }
 
         /// <summary>
-        /// Requests of a service built on this credential carry a token for User.
+        /// The stand-in services make no HTTP requests: each request asks ActingUser instead.
         /// </summary>
         public void Initialize(ConfigurableHttpClient httpClient)
         {
-            httpClient.MessageHandler.AddExecuteInterceptor(this);
-        }
-
-        public Task InterceptAsync(HttpRequestMessage request, CancellationToken cancellationToken)
-        {
-            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", SignIn());
-            return Task.FromResult(0);
         }
 
         /// <summary>
