@@ -36,12 +36,11 @@ namespace PelveTra
     }
 
     /// <summary>
-    /// Whether an entry's content reached the backup.
+    /// State of a Drive entry in docs2.sdb.
     /// </summary>
     public enum DocStatus
     {
-        Normal = 0,
-        DownloadFailed = 1
+        Normal = 0
     }
 
     /// <summary>
