@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.IO.Compression;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -29,10 +30,7 @@ namespace PelveTra.Tests
                 Directory.CreateDirectory(content);
                 File.WriteAllText(Path.Combine(content, "updater-test.txt"), version);
                 File.WriteAllText(Path.Combine(server, "version.txt"), version);
-                // ZipFile by name, as this project doesn't reference System.IO.Compression.FileSystem.
-                Type.GetType("System.IO.Compression.ZipFile, System.IO.Compression.FileSystem, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089")
-                    .GetMethod("CreateFromDirectory", new[] { typeof(string), typeof(string) })
-                    .Invoke(null, new object[] { content, Path.Combine(server, "PelveTra-" + version + ".zip") });
+                ZipFile.CreateFromDirectory(content, Path.Combine(server, "PelveTra-" + version + ".zip"));
 
                 WithUpdaterForm(new Uri(server).AbsoluteUri, (form, status) =>
                 {
