@@ -82,7 +82,7 @@ namespace PelveTra
                     string cmd = "ATTACH DATABASE @OldDocsDbPath As oldDocsDB";
                     using (SQLiteCommand command = new SQLiteCommand(cmd, conn))
                     {
-                        command.Parameters.Add(new SQLiteParameter("@OldDocsDbPath", oldDocsDbPath));
+                        command.Parameters.Add(new SQLiteParameter("@OldDocsDbPath", Path.GetFullPath(oldDocsDbPath)));
                         command.ExecuteNonQuery();
                     }
 
