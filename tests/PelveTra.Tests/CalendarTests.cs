@@ -68,14 +68,9 @@ namespace PelveTra.Tests
                     NewEvent("e2", "Review", DateTime.Today.AddDays(3)));
                 new CalendarBackup(ann).DoBackup(null);
 
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                using (var form = new Form())
+                var page = new CalendarRestorePage();
+                using (Form form = DocsRestoreTests.ShowOnForm(page))
                 {
-                    var page = new CalendarRestorePage();
-                    var tabs = new TabControl();
-                    tabs.TabPages.Add(page);
-                    form.Controls.Add(tabs);
-                    form.Show();
                     page.InitializeCalendarPage(ann.Account);
                     // What picking today's bolded date does.
                     typeof(CalendarRestorePage).GetMethod("backupMonthCalendar_DateSelected", BindingFlags.NonPublic | BindingFlags.Instance)

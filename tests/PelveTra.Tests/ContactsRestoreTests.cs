@@ -73,14 +73,9 @@ namespace PelveTra.Tests
                 // Carol is deleted on the cloud after the backup, so she is restored as a new contact.
                 File.WriteAllText(Path.Combine(Path.Combine(d.UserFolder(ann.Account), "contacts"), "contacts.xml"), string.Format(FeedFormat, Bob));
 
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                using (var form = new Form())
+                var page = new ContactsRestorePage();
+                using (Form form = DocsRestoreTests.ShowOnForm(page))
                 {
-                    var page = new ContactsRestorePage();
-                    var tabs = new TabControl();
-                    tabs.TabPages.Add(page);
-                    form.Controls.Add(tabs);
-                    form.Show();
                     page.InitializeContactsPage(ann.Account);
                     var groups = (ListBox)page.Controls.Find("groupListBox", true)[0];
                     groups.SelectedItem = groups.Items.Cast<GroupListItem>().Single(g => g.GroupName == "All Contacts");

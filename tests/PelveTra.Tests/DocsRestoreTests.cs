@@ -27,14 +27,9 @@ namespace PelveTra.Tests
                 db.CreateSQLiteDBIfNotExist();
                 db.InsertEntryToDB("doc1", "root", "Plan.docx", DocType.Document, DocStatus.Normal);
 
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                using (var form = new Form())
+                var page = new DocsRestorePage();
+                using (Form form = ShowOnForm(page))
                 {
-                    var page = new DocsRestorePage();
-                    var tabs = new TabControl();
-                    tabs.TabPages.Add(page);
-                    form.Controls.Add(tabs);
-                    form.Show();
                     page.m_selectedUserAccount = ann.Account;
                     page.LoadDocs(docs);
                     var list = (ListView)page.Controls.Find("docsListView", true)[0];
@@ -60,6 +55,21 @@ namespace PelveTra.Tests
                 Assert.All(new[] { "Plan.docx", "Trips", "Notes.txt" }, title => Assert.Equal(restoreId, files[title].Parents.Single().Id));
                 Assert.Equal(files["Trips"].Id, files["map.txt"].Parents.Single().Id);
             }
+        }
+
+        /// <summary>
+        /// Shows a restore page on a tab of a new form, as RestoreForm hosts it, with the WinForms
+        /// context that its workers report through.
+        /// </summary>
+        internal static Form ShowOnForm(TabPage page)
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            var form = new Form();
+            var tabs = new TabControl();
+            tabs.TabPages.Add(page);
+            form.Controls.Add(tabs);
+            form.Show();
+            return form;
         }
 
         /// <summary>

@@ -75,14 +75,9 @@ namespace PelveTra.Tests
                     Uid = uid, From = "Bob", To = "Ann", Subject = "Mail " + uid, Date = "2024-05-06", Mailbox = "Inbox", RelativeFilePath = uid + ".eml"
                 }).ToList());
 
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                using (var form = new Form())
+                var page = new MailRestorePage();
+                using (Form form = DocsRestoreTests.ShowOnForm(page))
                 {
-                    var page = new MailRestorePage();
-                    var tabs = new TabControl();
-                    tabs.TabPages.Add(page);
-                    form.Controls.Add(tabs);
-                    form.Show();
                     page.InitializeMailPage("ann@example.com");
                     var folders = (ListBox)page.Controls.Find("mailBoxListBox", true)[0];
                     DateTime deadline = DateTime.Now.AddSeconds(30);
