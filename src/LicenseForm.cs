@@ -152,6 +152,11 @@ namespace PelveTra
             {
                 components.Dispose();
             }
+            // Under Mono a modal form disposed without Close leaves its owner disabled.
+            if (disposing && Modal)
+            {
+                Close();
+            }
             base.Dispose(disposing);
         }
         private void InitializeComponent()

@@ -57,6 +57,31 @@ namespace PelveTra.Tests
             }
         }
 
+        [Fact]
+        public void CancellingTheLicenseFormLeavesTheTrialDialogUsable()
+        {
+            WithFirstRunDate(null, () =>
+            {
+                using (var form = new TrialAlertForm())
+                using (var timer = new Timer { Interval = 50 })
+                {
+                    form.Show();
+                    timer.Tick += (s, e) =>
+                    {
+                        LicenseForm license = Application.OpenForms.OfType<LicenseForm>().FirstOrDefault();
+                        if (license != null)
+                        {
+                            ((Button)license.Controls.Find("cancelBtn", true)[0]).PerformClick();
+                        }
+                    };
+                    timer.Start();
+                    ((Button)form.Controls.Find("licenseBtn", true)[0]).PerformClick();
+                    timer.Stop();
+                    Assert.True(form.Enabled);
+                }
+            });
+        }
+
         /// <summary>
         /// Runs the test with the recorded first run set to the value (null: none recorded), and
         /// puts the recorded value back afterwards.
