@@ -1,3 +1,4 @@
+using System;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using Google.Apis.Auth.OAuth2;
@@ -28,24 +29,32 @@ namespace PelveTra
         }
 
         /// <summary>
-        /// Signs in with the same credential the other API classes use; a failed sign-in throws.
+        /// Signs in with the same credential the other API classes use; a failed sign-in is
+        /// logged and gives the struct with no token.
         /// </summary>
         public AccessTokenStruct GetAccessToken()
         {
-            X509Certificate2 certificate = new X509Certificate2(GlobalVars.P12FilePath, "notasecret",
-                X509KeyStorageFlags.Exportable);
-
-            ServiceAccountCredential credential = new ServiceAccountCredential(
-                    new ServiceAccountCredential.Initializer(GlobalVars.ServiceAccountEmail)
-                    {
-                        Scopes = new[] { m_scope },
-                        User = m_userAccount
-                    }.FromCertificate(certificate));
-
-            credential.RequestAccessTokenAsync(CancellationToken.None).Wait();
-
             AccessTokenStruct accessToken = new AccessTokenStruct();
-            accessToken.access_token = credential.Token.AccessToken;
+            try
+            {
+                X509Certificate2 certificate = new X509Certificate2(GlobalVars.P12FilePath, "notasecret",
+                    X509KeyStorageFlags.Exportable);
+
+                ServiceAccountCredential credential = new ServiceAccountCredential(
+                        new ServiceAccountCredential.Initializer(GlobalVars.ServiceAccountEmail)
+                        {
+                            Scopes = new[] { m_scope },
+                            User = m_userAccount
+                        }.FromCertificate(certificate));
+
+                credential.RequestAccessTokenAsync(CancellationToken.None).Wait();
+
+                accessToken.access_token = credential.Token.AccessToken;
+            }
+            catch (Exception ex)
+            {
+                GlobalVars.ErrorLogger.Error("Getting the access token failed for " + m_userAccount + ".  Error message: " + ex.GetBaseException().Message);
+            }
             return accessToken;
         }
     }

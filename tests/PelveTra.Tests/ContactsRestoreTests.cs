@@ -94,5 +94,32 @@ namespace PelveTra.Tests
                 Assert.Contains("Carol King", restored);
             }
         }
+
+        [Fact]
+        public void RestoreTabOfAUserWhoCantSignInListsTheBackupAndLogsWhy()
+        {
+            using (var d = new TestDomain())
+            {
+                UserProfile ann = AddAnnWithContacts(d, Bob, Carol);
+                new ContactsBackup(ann).DoBackup(null);
+                File.Delete(Path.Combine(d.UserFolder(ann.Account), "user.json"));
+                long errorLogLength = new FileInfo(GlobalVars.ErrorLogFilePath).Length;
+
+                var page = new ContactsRestorePage();
+                using (Form form = DocsRestoreTests.ShowOnForm(page))
+                {
+                    page.InitializeContactsPage(ann.Account);
+                    var groups = (ListBox)page.Controls.Find("groupListBox", true)[0];
+                    groups.SelectedItem = groups.Items.Cast<GroupListItem>().Single(g => g.GroupName == "My Contacts");
+                    var contacts = (ListView)page.Controls.Find("contactsListView", true)[0];
+                    Assert.Equal(2, contacts.Items.Count);
+                    contacts.Items[0].Checked = true;
+                    DocsRestoreTests.Restore((Button)page.Controls.Find("restoreBtn", true)[0]);
+                }
+
+                Assert.Contains("Getting the access token failed for ann@example.com",
+                    File.ReadAllText(GlobalVars.ErrorLogFilePath).Substring((int)errorLogLength));
+            }
+        }
     }
 }
