@@ -160,7 +160,9 @@ namespace PelveTra
                 
                 try
                 {
-                    request.Upload();
+                    // Upload reports a failure in its progress rather than throwing it.
+                    Google.Apis.Upload.IUploadProgress progress = request.Upload();
+                    if (progress.Status == Google.Apis.Upload.UploadStatus.Failed) throw progress.Exception;
                 }
 
                 catch (Exception ex)
@@ -224,7 +226,8 @@ namespace PelveTra
 
                     uploadRequest.Convert = false;
 
-                    uploadRequest.Upload();
+                    Google.Apis.Upload.IUploadProgress progress = uploadRequest.Upload();
+                    if (progress.Status == Google.Apis.Upload.UploadStatus.Failed) throw progress.Exception;
                 }
 
             }

@@ -57,6 +57,34 @@ namespace PelveTra.Tests
             }
         }
 
+        [Fact]
+        public void RestoreTabLogsAFailedUploadAsFailed()
+        {
+            using (var d = new TestDomain())
+            {
+                UserProfile carl = d.AddUser("carl@example.com", "Carl");
+                string userFolder = Path.Combine(d.BackupPath, HelperUtilities.GetNormalizedFolderName(carl.Account));
+                string docs = Path.Combine(userFolder, "docs");
+                Directory.CreateDirectory(docs);
+                Directory.CreateDirectory(Path.Combine(userFolder, "_config"));
+                File.WriteAllText(Path.Combine(docs, "notes.txt"), "notes");
+                new SqliteDBForDocs(carl.Account).CreateSQLiteDBIfNotExist();
+                // Carl is removed from the domain after his backup, so he can't sign in.
+                File.Delete(Path.Combine(d.UserFolder(carl.Account), "user.json"));
+
+                var page = new DocsRestorePage();
+                using (Form form = ShowOnForm(page))
+                {
+                    page.m_selectedUserAccount = carl.Account;
+                    page.LoadDocs(docs);
+                    ((ListView)page.Controls.Find("docsListView", true)[0]).Items[0].Checked = true;
+                    Restore((Button)page.Controls.Find("restoreBtn", true)[0]);
+                }
+
+                Assert.Contains(Path.Combine(docs, "notes.txt") + "   failed.", File.ReadAllText(Path.Combine(GlobalVars.LogFolder, "restore.log")));
+            }
+        }
+
         /// <summary>
         /// Shows a restore page on a tab of a new form, as RestoreForm hosts it, with the WinForms
         /// context that its workers report through.
@@ -75,7 +103,8 @@ namespace PelveTra.Tests
         /// <summary>
         /// Clicks a restore page's Restore and pumps messages until the restore has finished
         /// (Restore is enabled again). The message form is modal and stays open after an error,
-        /// so it is closed then.
+        /// so it is closed once it says the restore finished: while it is open, Mono reports the
+        /// page's Restore as disabled.
         /// </summary>
         internal static void Restore(Button restoreBtn)
         {
@@ -86,9 +115,9 @@ namespace PelveTra.Tests
             {
                 timer.Tick += (s, e) =>
                 {
-                    if (restoreBtn.Enabled || DateTime.Now > deadline)
+                    foreach (Form f in Application.OpenForms.OfType<RestoreMsgForm>().ToList())
                     {
-                        foreach (Form f in Application.OpenForms.OfType<RestoreMsgForm>().ToList())
+                        if (restoreBtn.Enabled || DateTime.Now > deadline || f.Controls.Find("msgLabel", true)[0].Text.StartsWith("Restore finished"))
                         {
                             f.Close();
                         }
