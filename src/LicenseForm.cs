@@ -152,10 +152,10 @@ namespace PelveTra
             {
                 components.Dispose();
             }
-            // Under Mono a modal form disposed without Close leaves its owner disabled.
+            // Under Mono a modal form disposed without closing leaves its owner disabled.
             if (disposing && Modal)
             {
-                Close();
+                DialogResult = DialogResult.Cancel;
             }
             base.Dispose(disposing);
         }

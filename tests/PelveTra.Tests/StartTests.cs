@@ -65,19 +65,27 @@ namespace PelveTra.Tests
                 using (var form = new TrialAlertForm())
                 using (var timer = new Timer { Interval = 50 })
                 {
-                    form.Show();
+                    // As the program shows them: the trial dialog modal, and the licence dialog
+                    // modal over it. License, Cancel, then Continue; a dialog left disabled is
+                    // given up after five seconds.
+                    int ticks = 0;
+                    bool licenseShown = false;
                     timer.Tick += (s, e) =>
                     {
                         LicenseForm license = Application.OpenForms.OfType<LicenseForm>().FirstOrDefault();
-                        if (license != null)
+                        licenseShown |= license != null;
+                        Form target = license ?? (Form)form;
+                        string button = license != null ? "cancelBtn" : licenseShown ? "continueBtn" : "licenseBtn";
+                        if (++ticks > 100)
                         {
-                            ((Button)license.Controls.Find("cancelBtn", true)[0]).PerformClick();
+                            form.DialogResult = DialogResult.Abort;
+                            return;
                         }
+                        target.BeginInvoke((Action)(() => ((Button)target.Controls.Find(button, true)[0]).PerformClick()));
                     };
                     timer.Start();
-                    ((Button)form.Controls.Find("licenseBtn", true)[0]).PerformClick();
-                    timer.Stop();
-                    Assert.True(form.Enabled);
+                    form.ShowDialog();
+                    Assert.True(form.bCanContinue);
                 }
             });
         }
