@@ -105,10 +105,14 @@ namespace PelveTra
 
                 m_backupDateList.Sort();
                 backupMonthCalendar.BoldedDates = m_backupDateList.ToArray();
-                m_currentSelectedDate = dt;
-                // SetDate does not raise DateSelected, so the calendar list is filled only when
-                // the operator picks a date.
-                backupMonthCalendar.SetDate(dt);
+                // With no dated folder the calendar stays at today.
+                if (m_backupDateList.Count > 0)
+                {
+                    m_currentSelectedDate = dt;
+                    // SetDate does not raise DateSelected, so the calendar list is filled only
+                    // when the operator picks a date.
+                    backupMonthCalendar.SetDate(dt);
+                }
             }
 
         }
@@ -360,11 +364,16 @@ namespace PelveTra
         }
 
         /// <summary>
-        /// Runs on the UI thread. On errors the form stays open with a log link; otherwise it is
-        /// disposed, which closes it.
+        /// Runs on the UI thread. On errors, an exception that ended the worker among them, the
+        /// form stays open with a log link; otherwise it is disposed, which closes it.
         /// </summary>
         private void calendarRestoreWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                GlobalVars.ErrorLogger.Error("Restore failed for " + m_selectedUserAccount + ".  Error message: " + e.Error.Message);
+                Interlocked.Increment(ref m_errorCount);
+            }
             if (m_errorCount > 0)
             {
                 if (m_msgForm != null)
