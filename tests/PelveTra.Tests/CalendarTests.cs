@@ -71,15 +71,7 @@ namespace PelveTra.Tests
                 var page = new CalendarRestorePage();
                 using (Form form = DocsRestoreTests.ShowOnForm(page))
                 {
-                    page.InitializeCalendarPage(ann.Account);
-                    // What picking today's bolded date does.
-                    typeof(CalendarRestorePage).GetMethod("backupMonthCalendar_DateSelected", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(page, new object[] { null, new DateRangeEventArgs(DateTime.Today, DateTime.Today) });
-                    ((ListView)page.Controls.Find("calendarListView", true)[0]).Items[0].Selected = true;
-                    var events = (ListView)page.Controls.Find("eventListView", true)[0];
-                    events.Items.Cast<ListViewItem>().Single(i => i.Text == "Review").Checked = true;
-                    var restoreBtn = (Button)page.Controls.Find("restoreBtn", true)[0];
-
+                    Button restoreBtn = CheckEvent(page, ann.Account, "Review");
                     DocsRestoreTests.Restore(restoreBtn);
                     string calendar = Directory.GetDirectories(Path.Combine(d.UserFolder(ann.Account), "calendar"))
                         .Single(f => File.ReadAllText(Path.Combine(f, "calendar.json")).Contains("PelveTraRestore"));
@@ -90,6 +82,55 @@ namespace PelveTra.Tests
                     Assert.Null(typeof(CalendarRestorePage).GetField("m_msgForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page));
                 }
             }
+        }
+
+        [Fact]
+        public void RestoreTabReportsAFailureThatEndsTheRestore()
+        {
+            using (var d = new TestDomain())
+            {
+                UserProfile carl = d.AddUser("carl@example.com", "Carl");
+                AddCalendar(d, carl.Account, carl.Account, carl.Account, NewEvent("e1", "Planning", DateTime.Today.AddDays(2)));
+                new CalendarBackup(carl).DoBackup(null);
+                // Carl is removed from the domain after his backup, so listing his calendars fails.
+                File.Delete(Path.Combine(d.UserFolder(carl.Account), "user.json"));
+
+                var page = new CalendarRestorePage();
+                using (Form form = DocsRestoreTests.ShowOnForm(page))
+                {
+                    DocsRestoreTests.Restore(CheckEvent(page, carl.Account, "Planning"));
+                    // The message form is kept, with its log link.
+                    Assert.NotNull(typeof(CalendarRestorePage).GetField("m_msgForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page));
+                }
+                Assert.Contains("Restore failed for carl@example.com.", File.ReadAllText(Path.Combine(GlobalVars.LogFolder, "error.log")));
+            }
+        }
+
+        [Fact]
+        public void RestoreTabOfACalendarFolderWithNoBackupDateStaysAtToday()
+        {
+            using (var d = new TestDomain())
+            {
+                Directory.CreateDirectory(Path.Combine(Path.Combine(d.BackupPath, HelperUtilities.GetNormalizedFolderName("ann@example.com")), "calendar"));
+                var page = new CalendarRestorePage();
+                page.InitializeCalendarPage("ann@example.com");
+                Assert.Equal(DateTime.Today, ((MonthCalendar)page.Controls.Find("backupMonthCalendar", true)[0]).SelectionStart);
+            }
+        }
+
+        /// <summary>
+        /// Picks today's bolded date, the first saved calendar and checks the event of that title,
+        /// as the operator does; returns the page's Restore button.
+        /// </summary>
+        private static Button CheckEvent(CalendarRestorePage page, string account, string title)
+        {
+            page.InitializeCalendarPage(account);
+            typeof(CalendarRestorePage).GetMethod("backupMonthCalendar_DateSelected", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(page, new object[] { null, new DateRangeEventArgs(DateTime.Today, DateTime.Today) });
+            ((ListView)page.Controls.Find("calendarListView", true)[0]).Items[0].Selected = true;
+            var events = (ListView)page.Controls.Find("eventListView", true)[0];
+            events.Items.Cast<ListViewItem>().Single(i => i.Text == title).Checked = true;
+            return (Button)page.Controls.Find("restoreBtn", true)[0];
         }
     }
 }
