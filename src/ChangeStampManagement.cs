@@ -36,17 +36,17 @@ namespace PelveTra
             File.WriteAllText(m_changeStampFilePath, changeStamp.ToString(), Encoding.UTF8);
         }
 
-        public int GetLastChangeStamp()
+        public long GetLastChangeStamp()
         {
             // Reading creates the file first, so a fresh user reads 0.
             CreateFileIfNotExist();
-            int changeStamp = 0;
+            long changeStamp = 0;
             // Encoding.UTF8 writes a byte-order mark, and reading with the same encoding strips it
             // before parsing.
             string changeStampString = File.ReadAllText(m_changeStampFilePath, Encoding.UTF8);
             try
             {
-                changeStamp = int.Parse(changeStampString);
+                changeStamp = long.Parse(changeStampString);
             }
             catch
             {

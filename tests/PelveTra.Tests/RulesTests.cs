@@ -25,6 +25,9 @@ namespace PelveTra.Tests
                 stamp.SaveLastChangeStamp(0);
                 stamp.SaveLastChangeStamp(-7);
                 Assert.Equal(42, stamp.GetLastChangeStamp());
+                // A change id beyond the int range reads back whole.
+                stamp.SaveLastChangeStamp(5000000000);
+                Assert.Equal(5000000000, stamp.GetLastChangeStamp());
 
                 File.WriteAllText(Path.Combine(config, "changestamp"), "x42", Encoding.UTF8);
                 Assert.Equal(0, stamp.GetLastChangeStamp());
