@@ -106,8 +106,12 @@ namespace PelveTra
                 {
                     var userList = JsonConvert.DeserializeObject<List<UserProfile>>(File.ReadAllText(oldJsonUserDBFile));
                     // A file holding JSON null gives a null list, which SaveUsers ignores, yet the
-                    // file is still removed below as migrated.
-                    SaveUsers(userList);
+                    // file is still removed below as migrated. A user that could not be inserted
+                    // keeps the file.
+                    if (!SaveUsers(userList))
+                    {
+                        return false;
+                    }
                 }
                 catch (Exception)
                 {
@@ -137,14 +141,16 @@ namespace PelveTra
         /// <summary>
         /// Inserts users whose uid is new and overwrites every column of those already stored.
         /// There is no transaction: each statement commits alone, so a throw part-way keeps the
-        /// users saved before it. A null list does nothing.
+        /// users saved before it. A null list does nothing. Returns false when an insert failed.
         /// </summary>
-        public void SaveUsers(IList<UserProfile> userList)
+        public bool SaveUsers(IList<UserProfile> userList)
         {
             if (null == userList)
             {
-                return;
+                return true;
             }
+
+            bool bAllInserted = true;
 
             using (var conn = new SQLiteConnection(string.Format("Data Source={0}; Version=3", m_usersDBFilePath), true))
             {
@@ -179,13 +185,15 @@ namespace PelveTra
                             insertCmd.Parameters.AddWithValue("@BACKUPSTATUS", user.BackupStatus);
                             insertCmd.Parameters.AddWithValue("@CLOUDSTATUS", user.CloudStatus);
                             // A failed insert, such as one with a NULL account, skips that user
-                            // silently; a failed update below throws out of the loop.
+                            // and makes the result false; a failed update below throws out of the
+                            // loop.
                             try
                             {
                                 insertCmd.ExecuteNonQuery();
                             }
                             catch (Exception)
                             {
+                                bAllInserted = false;
                                 continue;
                             }
                         }
@@ -209,6 +217,7 @@ namespace PelveTra
                 }
                 conn.Close();
             }
+            return bAllInserted;
         }
 
         /*

@@ -74,12 +74,16 @@ namespace PelveTra.Tests
         }
 
         [Fact]
-        public void UsersJsonIsMovedIntoTheDatabaseAndKeptWhenItCannotBeRead()
+        public void UsersJsonIsMovedIntoTheDatabaseAndKeptWhenItCannotBeReadOrSaved()
         {
             OnUserFiles((users, json) =>
             {
                 string domain = NewDomain();
                 File.WriteAllText(json, "not json");
+                Assert.False(users.MigrateFromJsonToDBIfOldJsonFileExist());
+                Assert.True(File.Exists(json));
+                // A user with no account can't be inserted, so the file is kept for him too.
+                File.WriteAllText(json, JsonConvert.SerializeObject(new[] { new UserProfile { UId = domain + "0", Name = "Nobody", Domain = domain } }));
                 Assert.False(users.MigrateFromJsonToDBIfOldJsonFileExist());
                 Assert.True(File.Exists(json));
 
