@@ -79,9 +79,10 @@ namespace PelveTra
         private void bkCheckUpdatesWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             updaterProgressBar.Visible = false;
-            // Only a version that sorts after the running ProductVersion offers Update; an equal
-            // or lower one reports no updates.
-            if (m_newVersion.CompareTo(Application.ProductVersion) > 0)
+            // Only a version whose number is above the running ProductVersion, part by part,
+            // offers Update; an equal, lower or unreadable one reports no updates.
+            Version newVersion;
+            if (Version.TryParse(m_newVersion, out newVersion) && newVersion > new Version(Application.ProductVersion))
             {
                 if (false == Visible)
                 {
