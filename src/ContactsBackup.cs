@@ -29,6 +29,12 @@ namespace PelveTra
         private DateTime m_lastBackupTime;
 
         /// <summary>
+        /// The My Contacts feed's time, saved as the last backup time once every group is backed
+        /// up; 0 until My Contacts is fetched.
+        /// </summary>
+        private long m_myContactsFeedTicks = 0;
+
+        /// <summary>
         /// Constructor
         /// </summary>
         /// <param name="up"></param>
@@ -57,6 +63,7 @@ namespace PelveTra
 
             //We need to back up all contacts since the contacts group maybe not exist anymore in the future.
 
+            bool bAllBackedUp = true;
             if(backupForm != null)
             {
                 BackupForm.SynContext.Send(backupForm.UpdateContactsProcessUI, "All Contacts");
@@ -78,6 +85,7 @@ namespace PelveTra
                 }
 
                 GlobalVars.ErrorLogger.Error("Failed on backup of  'All Contacts'.  " + eMsg);
+                bAllBackedUp = false;
             }
 
             try
@@ -111,9 +119,17 @@ namespace PelveTra
                         }
 
                         GlobalVars.ErrorLogger.Error("Failed on backup of contact group: " + group.Title + eMsg);
+                        bAllBackedUp = false;
                         // A failing group is logged and the remaining groups still run.
                         continue;
                     }
+                }
+
+                //Save the last backup time, so a group that failed or was stopped is fetched from
+                //the earlier time again on the next run
+                if (bAllBackedUp && !GlobalVars.ShouldStop && m_myContactsFeedTicks > 0)
+                {
+                    new ContactsStartDateManagement(m_userProfile.Account).SaveLastBackupDate(m_myContactsFeedTicks);
                 }
             }
             catch (Exception ex)
@@ -169,11 +185,10 @@ namespace PelveTra
 
             SaveContactGroupToXml(feed, group);
 
-            //Save the last backup time
+            //Keep the last backup time, which DoBackup saves
             if (group != null && group.Title.Contains("My Contacts"))
             {
-                ContactsStartDateManagement cManagement = new ContactsStartDateManagement(m_userProfile.Account);
-                cManagement.SaveLastBackupDate(feed.AtomFeed.Updated.Ticks);
+                m_myContactsFeedTicks = feed.AtomFeed.Updated.Ticks;
             }
 
             // The .vcf file is appended to and never rewritten, so it gathers the contacts fetched
