@@ -22,6 +22,7 @@ namespace PelveTra
         private CheckBox ckBox;
         private AdminDirectoryAPI directoryApi;
         private bool m_isTreeviewInitFinished;
+        private bool m_isUsersLoadFinished;
 
         private System.ComponentModel.IContainer components;
         private SplitContainer splitContainerForOrg;
@@ -60,9 +61,10 @@ namespace PelveTra
 
                 synContext = SynchronizationContext.Current;
 
-                if (allUsersList.Count > 0)
+                // The workers were started when the page was first shown.
+                if (ckBox != null)
                 {
-                    EnableControls(true);
+                    EnableControls(m_isUsersLoadFinished);
                     return;
                 }
                 else
@@ -75,7 +77,7 @@ namespace PelveTra
             }
             else
             {
-                EnableControls(true);
+                EnableControls(m_isUsersLoadFinished);
             }
         }
 
@@ -200,6 +202,7 @@ namespace PelveTra
 
         private void getUserBkWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            m_isUsersLoadFinished = true;
             EnableControls(true);
             orgTreeView.Enabled = true;
         }

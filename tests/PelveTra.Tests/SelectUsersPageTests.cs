@@ -44,5 +44,62 @@ namespace PelveTra.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ShowingThePageAgainWhileItLoadsListsEachUserOnce()
+        {
+            using (var d = new TestDomain())
+            {
+                d.AddOrgUnit("Sales", "/");
+                d.AddUser("ann@example.com", "Ann Lee", "/Sales");
+
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                using (var sheet = new WizardSheet())
+                {
+                    var first = new WizardPage();
+                    first.SetActive += (s, e) => first.SetWizardButtons(WizardButtons.Next);
+                    sheet.Pages.Add(first);
+                    sheet.Pages.Add(new SelectUsersPage());
+                    sheet.Show();
+                    var next = (Button)sheet.Controls.Find("nextButton", true)[0];
+                    var back = (Button)sheet.Controls.Find("backButton", true)[0];
+                    // Back and Next again before the workers have given anything, and once more after.
+                    next.PerformClick();
+                    back.PerformClick();
+                    next.PerformClick();
+                    WaitForUsers(sheet, "/Sales");
+                    back.PerformClick();
+                    next.PerformClick();
+                    WaitForUsers(sheet, "/Sales");
+
+                    var tree = (TreeView)sheet.Controls.Find("orgTreeView", true)[0];
+                    var grid = (DataGridView)sheet.Controls.Find("orgUserGridView", true)[0];
+                    Assert.Equal(new[] { "admin@example.com", "ann@example.com" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["AccountColumn"].Value));
+                    Assert.Single(grid.Controls.OfType<CheckBox>());
+                    Assert.Single(tree.Nodes["/"].Nodes);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Waits until Next is enabled and the tree holds that org unit, then lets the workers' last
+        /// calls in.
+        /// </summary>
+        private static void WaitForUsers(WizardSheet sheet, string orgUnitPath)
+        {
+            var tree = (TreeView)sheet.Controls.Find("orgTreeView", true)[0];
+            Control next = sheet.Controls.Find("nextButton", true)[0];
+            DateTime deadline = DateTime.Now.AddMinutes(1);
+            while (!(next.Enabled && tree.Nodes.Find(orgUnitPath, true).Length > 0) && DateTime.Now < deadline)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            for (int i = 0; i < 30; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
     }
 }
