@@ -277,7 +277,8 @@ namespace PelveTra
             string selectOrgUnitPath = e.Node.Name;
             orgUserGridView.Rows.Clear();
 
-            IEnumerable<UserProfile> query = allUsersList.Where(u => u.OrgUnitPath.StartsWith(selectOrgUnitPath));
+            // The org unit's own users and those of its sub-units; the root "/" holds them all.
+            IEnumerable<UserProfile> query = allUsersList.Where(u => (u.OrgUnitPath + "/").StartsWith(selectOrgUnitPath.TrimEnd('/') + "/"));
 
             bool isSelected;
             foreach (var user in query)

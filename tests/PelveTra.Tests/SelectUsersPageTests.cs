@@ -81,6 +81,33 @@ namespace PelveTra.Tests
             }
         }
 
+        [Fact]
+        public void AnOrgUnitListsItsOwnAndItsSubUnitsUsersButNotThoseOfASiblingWithALongerName()
+        {
+            using (var d = new TestDomain())
+            {
+                d.AddOrgUnit("Sales", "/");
+                d.AddOrgUnit("East", "/Sales");
+                d.AddOrgUnit("SalesEast", "/");
+                d.AddUser("ann@example.com", "Ann Lee", "/Sales");
+                d.AddUser("carl@example.com", "Carl East", "/Sales/East");
+                d.AddUser("sam@example.com", "Sam Sea", "/SalesEast");
+
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                using (var sheet = new WizardSheet())
+                {
+                    sheet.Pages.Add(new SelectUsersPage());
+                    sheet.Show();
+                    WaitForUsers(sheet, "/Sales/East");
+                    var tree = (TreeView)sheet.Controls.Find("orgTreeView", true)[0];
+                    var grid = (DataGridView)sheet.Controls.Find("orgUserGridView", true)[0];
+                    tree.SelectedNode = tree.Nodes["/"].Nodes["/Sales"];
+
+                    Assert.Equal(new[] { "ann@example.com", "carl@example.com" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["AccountColumn"].Value));
+                }
+            }
+        }
+
         /// <summary>
         /// Waits until Next is enabled and the tree holds that org unit, then lets the workers' last
         /// calls in.
