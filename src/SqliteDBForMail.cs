@@ -518,7 +518,7 @@ namespace PelveTra
                 return 0;
             }
             // A missing row or a failed read both give 0.
-            int uidVal = 0;
+            long uidVal = 0;
             using (SQLiteConnection sqliteConn = new SQLiteConnection("Data Source=" + m_mailSqliteDBPath + "; Version=3", true))
             {
                 sqliteConn.Open();
@@ -529,7 +529,7 @@ namespace PelveTra
                     sqlCmd.Parameters.AddWithValue("@MAILBOXFULLNAME", mailboxFullName);
                     try
                     {
-                        uidVal = Convert.ToInt32(sqlCmd.ExecuteScalar());
+                        uidVal = Convert.ToInt64(sqlCmd.ExecuteScalar());
                     }
                     catch (Exception)
                     {

@@ -104,6 +104,25 @@ namespace PelveTra.Tests
             }
         }
 
+        [Fact]
+        public void SecondRunOfAFolderWithAUidValidityAboveInt32FetchesNothingAgain()
+        {
+            using (var d = new TestDomain())
+            {
+                UserProfile ann = d.AddUser("ann@example.com", "Ann");
+                AddMail(d, "Inbox", 1, "Bob <bob@example.com>", "First");
+                File.WriteAllText(Path.Combine(Path.Combine(Path.Combine(d.UserFolder(ann.Account), "mail"), "Inbox"), "folder.json"),
+                    "{\"uidValidity\":3000000000,\"uidNext\":2}");
+                Backup(d, ann);
+                // Fetched again, the message would come back.
+                File.Delete(Path.Combine(MailFolder(d, ann), new SqliteDBForMail(ann.Account).GetMails("Inbox", 0, 50).Single().LocalPath));
+
+                Backup(d, ann);
+
+                Assert.Empty(Directory.GetFiles(MailFolder(d, ann), "*.eml", SearchOption.AllDirectories));
+            }
+        }
+
         private static void AddMail(TestDomain d, string folder, int uid, string from, string subject, string to = "Ann <ann@example.com>")
         {
             string dir = Path.Combine(Path.Combine(d.UserFolder("ann@example.com"), "mail"), folder);
