@@ -128,9 +128,10 @@ namespace PelveTra
                     sortedFolders.Insert(0, inboxFolder);
                 }
 
-                // The list is sent only when authentication succeeds. Otherwise the listbox keeps
-                // the placeholder and stays disabled.
+                // The list is sent only when authentication succeeds. Otherwise the listbox stays
+                // disabled, and RunWorkerCompleted shows the failure in place of the placeholder.
                 worker.ReportProgress(100, sortedFolders);
+                e.Result = sortedFolders;
             }               
         }
 
@@ -163,6 +164,15 @@ namespace PelveTra
 
         private void getMailFoldersWorkder_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A fetch that threw or could not sign in sent no list, so the user is told it failed.
+            if (e.Error != null)
+                GlobalVars.ErrorLogger.Error("Getting mail folders failed.  Error message: " + e.Error.GetBaseException().Message);
+            if (e.Error != null || e.Result == null)
+            {
+                mailBoxListBox.Items.Clear();
+                mailBoxListBox.Items.Add("Getting mail folders failed.");
+            }
+
             // Clearing the selection raises SelectedIndexChanged when an item was selected, which
             // empties the mail list.
             mailBoxListBox.SelectedIndex = -1;           

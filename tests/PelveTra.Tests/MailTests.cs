@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace PelveTra.Tests
@@ -121,6 +123,42 @@ namespace PelveTra.Tests
 
                 Assert.Empty(Directory.GetFiles(MailFolder(d, ann), "*.eml", SearchOption.AllDirectories));
             }
+        }
+
+        [Fact]
+        public void MailTabOfAUserWhoCantSignInSaysGettingTheFoldersFailed()
+        {
+            using (var d = new TestDomain())
+            {
+                UserProfile ann = d.AddUser("ann@example.com", "Ann");
+                File.Delete(Path.Combine(d.UserFolder(ann.Account), "user.json"));
+
+                var page = new MailRestorePage();
+                using (Form form = DocsRestoreTests.ShowOnForm(page))
+                {
+                    var folders = ShowFolders(page, ann.Account);
+                    Assert.Equal(new object[] { "Getting mail folders failed." }, folders.Items.Cast<object>());
+                    Assert.False(folders.Enabled);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Opens the page for the account and pumps messages until the folder list is no longer
+        /// being fetched.
+        /// </summary>
+        private static ListBox ShowFolders(MailRestorePage page, string account)
+        {
+            page.InitializeMailPage(account);
+            var folders = (ListBox)page.Controls.Find("mailBoxListBox", true)[0];
+            DateTime deadline = DateTime.Now.AddSeconds(10);
+            while ((folders.Items.Count == 0 || folders.Items.Contains("Getting mail folders...")) && DateTime.Now < deadline)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Application.DoEvents();
+            return folders;
         }
 
         private static void AddMail(TestDomain d, string folder, int uid, string from, string subject, string to = "Ann <ann@example.com>")
