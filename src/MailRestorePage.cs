@@ -452,6 +452,11 @@ namespace PelveTra
                         GlobalVars.RestoreLogger.Info(logMsg);
                     }                   
                 }
+                else
+                {
+                    // Nothing can be restored without a sign-in, so the run counts as failed.
+                    Interlocked.Increment(ref m_errorCount);
+                }
             }
         }
 
@@ -459,7 +464,14 @@ namespace PelveTra
         {
             // The worker thread writes m_errorCount through Interlocked, and this handler reads it
             // on the UI thread after the work ends. On failure the form stays open with the log
-            // link. On success, disposing it closes the dialog.
+            // link. On success, disposing it closes the dialog. A worker that threw, e.g. on
+            // signing in, has failed as well.
+            if (e.Error != null)
+            {
+                GlobalVars.ErrorLogger.Error("Restoring mail failed.  Error message: " + e.Error.GetBaseException().Message);
+                Interlocked.Increment(ref m_errorCount);
+            }
+
             if (m_errorCount > 0)
             {
                 //prompt the user and display the log

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -122,6 +123,35 @@ namespace PelveTra.Tests
                 Backup(d, ann);
 
                 Assert.Empty(Directory.GetFiles(MailFolder(d, ann), "*.eml", SearchOption.AllDirectories));
+            }
+        }
+
+        [Fact]
+        public void RestoreTabOfAUserWhoCantSignInEndsAsAFailedRestore()
+        {
+            using (var d = new TestDomain())
+            {
+                UserProfile ann = d.AddUser("ann@example.com", "Ann");
+                AddMail(d, "Inbox", 1, "Bob <bob@example.com>", "Hello");
+                Backup(d, ann);
+
+                var page = new MailRestorePage();
+                using (Form form = DocsRestoreTests.ShowOnForm(page))
+                {
+                    var folders = ShowFolders(page, ann.Account);
+                    folders.SelectedItem = "Inbox";
+                    ((ListView)page.Controls.Find("mailsListView", true)[0]).Items[0].Checked = true;
+                    // Ann is removed from the domain after her backup, so she can't sign in.
+                    File.Delete(Path.Combine(d.UserFolder(ann.Account), "user.json"));
+                    long errorLogLength = new FileInfo(GlobalVars.ErrorLogFilePath).Length;
+
+                    DocsRestoreTests.Restore((Button)page.Controls.Find("restoreBtn", true)[0]);
+
+                    // The message form is kept with the log link, not disposed as after a success.
+                    Assert.NotNull(typeof(MailRestorePage).GetField("m_msgForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page));
+                    Assert.Contains("Restoring mail failed.  Error message: invalid_grant",
+                        File.ReadAllText(GlobalVars.ErrorLogFilePath).Substring((int)errorLogLength));
+                }
             }
         }
 
