@@ -67,6 +67,7 @@ namespace PelveTra
             catch (Exception ex)
             {
                 GlobalVars.ErrorLogger.Error("Gmail Authentication failed. Error message: " + ex.Message);
+                m_imapClient.Dispose();
                 return false;
             }
 
