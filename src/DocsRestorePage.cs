@@ -291,8 +291,13 @@ namespace PelveTra
 
         private void docsRestoreWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Runs on the UI thread after DoWork ends. When there were errors, the form stays open
-            // with a log link; otherwise it is disposed.
+            // Runs on the UI thread after DoWork ends. When there were errors, an exception that
+            // ended DoWork among them, the form stays open with a log link; otherwise it is disposed.
+            if (e.Error != null)
+            {
+                GlobalVars.ErrorLogger.Error("Restore failed for " + m_selectedUserAccount + ".  Error message: " + e.Error.Message);
+                Interlocked.Increment(ref m_errorCount);
+            }
             if (m_errorCount > 0)
             {
                 if (m_msgForm != null)

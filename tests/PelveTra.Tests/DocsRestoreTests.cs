@@ -85,6 +85,33 @@ namespace PelveTra.Tests
             }
         }
 
+        [Fact]
+        public void RestoreTabReportsAFolderRenamedSinceItWasListed()
+        {
+            using (var d = new TestDomain())
+            {
+                UserProfile ann = d.AddUser("ann@example.com", "Ann");
+                string userFolder = Path.Combine(d.BackupPath, HelperUtilities.GetNormalizedFolderName(ann.Account));
+                string docs = Path.Combine(userFolder, "docs");
+                Directory.CreateDirectory(Path.Combine(docs, "Trips"));
+                Directory.CreateDirectory(Path.Combine(userFolder, "_config"));
+                new SqliteDBForDocs(ann.Account).CreateSQLiteDBIfNotExist();
+
+                var page = new DocsRestorePage();
+                using (Form form = ShowOnForm(page))
+                {
+                    page.m_selectedUserAccount = ann.Account;
+                    page.LoadDocs(docs);
+                    // A backup renames Trips after it is listed, as Trips was renamed on Drive.
+                    Directory.Move(Path.Combine(docs, "Trips"), Path.Combine(docs, "Travel"));
+                    ((ListView)page.Controls.Find("docsListView", true)[0]).Items[0].Checked = true;
+                    Restore((Button)page.Controls.Find("restoreBtn", true)[0]);
+                }
+
+                Assert.Contains(Path.Combine(docs, "Trips"), File.ReadAllText(GlobalVars.ErrorLogFilePath));
+            }
+        }
+
         /// <summary>
         /// Shows a restore page on a tab of a new form, as RestoreForm hosts it, with the WinForms
         /// context that its workers report through.
