@@ -58,8 +58,10 @@ namespace PelveTra
         public void InitializeContactsPage(string userAccount)
         {
             // If a group was selected, clearing the selection raises SelectedIndexChanged, which
-            // empties the contact list and search box before the groups are reloaded.
+            // empties the contact list and search box before the groups are reloaded. Contacts a
+            // search listed with no group selected are cleared here.
             groupListBox.SelectedIndex = -1;
+            contactsListView.Items.Clear();
             m_selectedUserAccount = userAccount;
             m_errorCount = 0;
             // Columns are rebuilt on every call so they stay in the Name, Email, Phone order that

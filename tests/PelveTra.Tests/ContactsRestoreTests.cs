@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -120,6 +122,38 @@ namespace PelveTra.Tests
                 Assert.Contains("Getting the access token failed for ann@example.com",
                     File.ReadAllText(GlobalVars.ErrorLogFilePath).Substring((int)errorLogLength));
             }
+        }
+
+        [Fact]
+        public void SearchListsNoMoreContactsOnceThePageIsForAnotherAccount()
+        {
+            using (var d = new TestDomain())
+            {
+                UserProfile ann = AddAnnWithContacts(d, Bob, Carol);
+                new ContactsBackup(ann).DoBackup(null);
+
+                var page = new ContactsRestorePage();
+                using (Form form = DocsRestoreTests.ShowOnForm(page))
+                {
+                    page.InitializeContactsPage(ann.Account);
+                    Search(page, "");
+                    var contacts = (ListView)page.Controls.Find("contactsListView", true)[0];
+                    Assert.Equal(2, contacts.Items.Count);
+                    contacts.Items[0].Checked = true;
+
+                    page.InitializeContactsPage(d.AddUser("ben@example.com", "Ben").Account);
+                    Assert.Empty(contacts.Items);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Types the query and clicks the search icon, with no group selected.
+        /// </summary>
+        private static void Search(ContactsRestorePage page, string query)
+        {
+            page.Controls.Find("searchTextBox", true)[0].Text = query;
+            typeof(ContactsRestorePage).GetMethod("searchPicBox_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { null, EventArgs.Empty });
         }
     }
 }
