@@ -303,7 +303,7 @@ namespace PelveTra
                     {
                         foreach (StructuredPostalAddress item in contact.PostalAddresses)
                         {
-                            if (item.FormattedAddress.ToLower().Contains(queryText))
+                            if (item.FormattedAddress != null && item.FormattedAddress.ToLower().Contains(queryText))
                             {
                                 lvItemList.Add(ConvertContactToLVItem(contact));
                                 isMatched = true;

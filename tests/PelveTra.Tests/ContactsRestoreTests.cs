@@ -147,6 +147,25 @@ namespace PelveTra.Tests
             }
         }
 
+        [Fact]
+        public void SearchGoesPastAnAddressThatHasNoFormattedText()
+        {
+            using (var d = new TestDomain())
+            {
+                UserProfile ann = AddAnnWithContacts(d, Entry("contacts", "c3", "Dan Berg",
+                    "<gd:structuredPostalAddress><gd:city>Oslo</gd:city></gd:structuredPostalAddress><gd:phoneNumber>+47 555 0199</gd:phoneNumber>" + Member("6")));
+                new ContactsBackup(ann).DoBackup(null);
+
+                var page = new ContactsRestorePage();
+                using (Form form = DocsRestoreTests.ShowOnForm(page))
+                {
+                    page.InitializeContactsPage(ann.Account);
+                    Search(page, "0199");
+                    Assert.Equal("Dan Berg", ((ListView)page.Controls.Find("contactsListView", true)[0]).Items.Cast<ListViewItem>().Single().Text);
+                }
+            }
+        }
+
         /// <summary>
         /// Types the query and clicks the search icon, with no group selected.
         /// </summary>
