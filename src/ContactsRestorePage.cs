@@ -436,7 +436,13 @@ namespace PelveTra
         }
         private void contactsRestoreWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Any failure keeps the form open with a link to the log; a clean run disposes it.
+            // Any failure, an exception that ended DoWork among them, keeps the form open with a
+            // link to the log; a clean run disposes it.
+            if (e.Error != null)
+            {
+                GlobalVars.ErrorLogger.Error("Restore failed for " + m_selectedUserAccount + ".  Error message: " + e.Error.Message);
+                System.Threading.Interlocked.Increment(ref m_errorCount);
+            }
             if (m_errorCount > 0)
             {
                 if (m_msgForm != null)

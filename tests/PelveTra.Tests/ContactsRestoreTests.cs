@@ -119,8 +119,10 @@ namespace PelveTra.Tests
                     DocsRestoreTests.Restore((Button)page.Controls.Find("restoreBtn", true)[0]);
                 }
 
-                Assert.Contains("Getting the access token failed for ann@example.com",
-                    File.ReadAllText(GlobalVars.ErrorLogFilePath).Substring((int)errorLogLength));
+                string errors = File.ReadAllText(GlobalVars.ErrorLogFilePath).Substring((int)errorLogLength);
+                Assert.Contains("Getting the access token failed for ann@example.com", errors);
+                // The restore itself stops on the refused request, and says so.
+                Assert.Contains("Restore failed for ann@example.com.  Error message: Invalid Credentials", errors);
             }
         }
 
