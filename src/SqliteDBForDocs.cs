@@ -670,8 +670,8 @@ namespace PelveTra
         
         /// <summary>
         /// This returns the id of the one stored document matching the local file, or null when the
-        /// path is empty, the file is missing, or the match is not unique. Only entries with
-        /// doctype greater than zero are considered.
+        /// path is empty, the file is missing or outside the docs folder, or the match is not
+        /// unique. Only entries with doctype greater than zero are considered.
         /// </summary>
         public string GetResourceIdOfLocalFile(string filePath, string userAccount)
         {
@@ -703,6 +703,11 @@ namespace PelveTra
                     return resourceIdList[0];
                 }
 
+                return null;
+            }
+            else if (!parentFolderPath.StartsWith(normalFileFolderPath))
+            {
+                // A folder outside the docs folder holds no backed-up document.
                 return null;
             }
             else
