@@ -112,8 +112,7 @@ namespace PelveTra
 
                 // Result blocks until the response stream is available. Failures surface here and
                 // go to the catch.
-                Stream result = stream.Result;
-
+                using (Stream result = stream.Result)
                 using (FileStream fileStream = System.IO.File.Create(destFilePath))
                 {
                     result.CopyTo(fileStream);
@@ -144,8 +143,7 @@ namespace PelveTra
                 // The second attempt is not caught, so its failure goes to the caller.
                 var stream = m_driveService.HttpClient.GetStreamAsync(exportLink);
 
-                Stream result = stream.Result;
-
+                using (Stream result = stream.Result)
                 using (FileStream fileStream = System.IO.File.Create(destFilePath))
                 {
                     result.CopyTo(fileStream);
