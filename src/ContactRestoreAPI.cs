@@ -120,7 +120,7 @@ namespace PelveTra
 
         /// <summary>
         /// FileShare.ReadWrite lets the file be read while another process holds it open for
-        /// writing. Parse errors are ignored and the feed is returned as it stands.
+        /// writing. Parse errors are logged and the feed is returned as it stands.
         /// </summary>
         public Feed<Contact> GetContactsFromXML(String xmlFilePath)
         {
@@ -136,7 +136,10 @@ namespace PelveTra
                 {
                     facade.AtomFeed.Parse(tempFileStream, AlternativeFormat.Atom);
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    GlobalVars.ErrorLogger.Error("Reading contacts from '" + xmlFilePath + "' failed. Error Message:" + ex.Message);
+                }
             }
 
             
