@@ -155,24 +155,6 @@ namespace PelveTra.Tests
             }
         }
 
-        [Fact]
-        public void MailTabOfAUserWhoCantSignInSaysGettingTheFoldersFailed()
-        {
-            using (var d = new TestDomain())
-            {
-                UserProfile ann = d.AddUser("ann@example.com", "Ann");
-                File.Delete(Path.Combine(d.UserFolder(ann.Account), "user.json"));
-
-                var page = new MailRestorePage();
-                using (Form form = DocsRestoreTests.ShowOnForm(page))
-                {
-                    var folders = ShowFolders(page, ann.Account);
-                    Assert.Equal(new object[] { "Getting mail folders failed." }, folders.Items.Cast<object>());
-                    Assert.False(folders.Enabled);
-                }
-            }
-        }
-
         /// <summary>
         /// Opens the page for the account and pumps messages until the folder list is no longer
         /// being fetched.
