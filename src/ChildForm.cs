@@ -17,7 +17,7 @@ namespace PelveTra
             // make the form borderless
             this.FormBorderStyle = FormBorderStyle.None;
 
-            // make the form a topmost level form
+            // make the form a child, not a top-level form
             this.TopLevel = false;
 
             // make the form to fill the parent
@@ -27,7 +27,7 @@ namespace PelveTra
             // set to false to prevent it
             this.ShowInTaskbar = false;
 
-            // show or hide the min, max and close buttons on the formâ€™s title bar
+            // show or hide the min, max and close buttons on the form's title bar
             this.ControlBox = false;
         }
     }
