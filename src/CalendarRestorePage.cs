@@ -257,7 +257,6 @@ namespace PelveTra
                     {
                         if (eventEntry.End.DateTime != null)
                         {
-                            DateTime value = eventEntry.End.DateTime.Value;
                             item.SubItems.Add("(RecurringEvent)" + eventEntry.End.DateTime.Value.ToShortTimeString());
                         }
                     }

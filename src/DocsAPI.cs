@@ -125,9 +125,9 @@ namespace PelveTra
                 //Error forbidden
                 //[unauthorized] [insufficientFilePermissions]: The user does not have sufficient permissions for this file.[forbidden]
 
-                int seed = new Random().Next(1, 1000);
+                int jitter = new Random().Next(1, 1000);
                 // Waits 8001 to 8999 ms, because Next(1, 1000) yields 1 to 999.
-                Thread.Sleep(8000 + seed);
+                Thread.Sleep(8000 + jitter);
 
                 // The retry skips the export link and uses the raw content link, or the file's
                 // self link with alt=media when there is no DownloadUrl.

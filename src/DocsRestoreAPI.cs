@@ -248,23 +248,23 @@ namespace PelveTra
             // Drive v2 queries filter on title, not name.
             request_folder.Q = "mimeType='application/vnd.google-apps.folder' and trashed=false and title='PelveTraRestore'";
 
-            Google.Apis.Drive.v2.Data.FileList foldeRequestRequest = null;
+            Google.Apis.Drive.v2.Data.FileList folderList = null;
             try
             {
-                foldeRequestRequest = request_folder.Execute();
+                folderList = request_folder.Execute();
             }
             catch (Exception)
             {                
                 return CreateFolder("PelveTraRestore", null); 
             }
 
-            foreach (Google.Apis.Drive.v2.Data.File temp in foldeRequestRequest.Items)
+            foreach (Google.Apis.Drive.v2.Data.File folder in folderList.Items)
             {
-                foreach (ParentReference f in temp.Parents)
+                foreach (ParentReference f in folder.Parents)
                 {
                     if (f.IsRoot == true)
                     {
-                        return temp;
+                        return folder;
                     }
                 }
             }

@@ -61,9 +61,8 @@ namespace PelveTra
             docsListView.View = View.Details;
             docsListView.CheckBoxes = true;
 
-            ColumnHeader clmName, clmSize;
-            clmName = docsListView.Columns.Add("Name", 250, HorizontalAlignment.Left);
-            clmSize = docsListView.Columns.Add("Size", 180, HorizontalAlignment.Left);
+            docsListView.Columns.Add("Name", 250, HorizontalAlignment.Left);
+            docsListView.Columns.Add("Size", 180, HorizontalAlignment.Left);
         }
 
         public void SetToInitialState()
@@ -222,7 +221,7 @@ namespace PelveTra
                 // pathLabel.Text always holds the same path as m_currentPath, because LoadDocs
                 // sets both together.
                 restoreItem.localPath = Path.Combine(pathLabel.Text, lvItem.Text);
-                restoreItem.isFolder = (lvItem.ImageIndex == 0) ? true : false;
+                restoreItem.isFolder = lvItem.ImageIndex == 0;
                 list.Add(restoreItem);
             }
 

@@ -12,8 +12,8 @@ namespace PelveTra
         private string m_userAccount;
 
         /// <summary>
-        /// Every method opens its own connection on this file. Only one method in this class shares
-        /// a connection with a helper.
+        /// Every public method opens its own connection on this file; the private helpers work on
+        /// their caller's connection.
         /// </summary>
         public SqliteDBForDocs(string userAccount)
         {
@@ -23,7 +23,7 @@ namespace PelveTra
                 Path.Combine(GlobalVars.BackupPath, HelperUtilities.GetNormalizedFolderName(userAccount)), @"_config\docs2.sdb");
         }
 
-        //if database not exist or not complete, create it.
+        //if database not exist, create it.
         public void CreateSQLiteDBIfNotExist()
         {
             // Only the file's presence is checked, so a file that already exists is left as it is.
@@ -353,7 +353,7 @@ namespace PelveTra
             return entryRelations;
         }
 
-        //1) Get specific localPath for the resourceId
+        //Get every localPath of the relation
         public IList<string> GetAllLocalPathsForOneRelation(DocsRelationEntity relationEntity)
         {
             IList<string> localPaths = new List<string>();
@@ -382,7 +382,7 @@ namespace PelveTra
         }
 
         /// <summary>
-        /// This function is time comsuming(   ), so use GetAllLocalPathsForOneRelation if resourceId is already in the db
+        /// This function is time consuming, so use GetAllLocalPathsForOneRelation if resourceId is already in the db
         /// </summary>
         private DocsRelationEntity GetLocalRelation(string resourceId, string parentResouceId)
         {
