@@ -52,9 +52,9 @@ namespace PelveTra
             var gmailCredential = new ServiceAccountCredential(initializer);
 
             // Blocks on the token request. A false result returns before any connection is opened.
-            bool b = gmailCredential.RequestAccessTokenAsync(CancellationToken.None).Result;
+            bool isTokenReceived = gmailCredential.RequestAccessTokenAsync(CancellationToken.None).Result;
             
-            if (!b) { return false; }
+            if (!isTokenReceived) { return false; }
             
                       
 
@@ -78,9 +78,7 @@ namespace PelveTra
         public List<FolderInfo> GetAllFolders()
         {                  
 
-            List<FolderInfo> allFolders = m_imapClient.GetFolders();
-
-            return allFolders;
+            return m_imapClient.GetFolders();
         }
 
         public void CreateBackupRestoreFolderIfNotExist()
@@ -114,9 +112,9 @@ namespace PelveTra
             //the mailbox name means path name not full name, e.g. Inbox, MyLabel
             String mailBoxPathName = GetMailBoxPathNameFromFile(localMailFilePath);
 
-            SqliteDBForMail m_sqliteDB = new SqliteDBForMail(m_userAccount);
+            SqliteDBForMail sqliteDB = new SqliteDBForMail(m_userAccount);
 
-            String mailBoxFullName = m_sqliteDB.GetFullNameFromPathName(mailBoxPathName);
+            String mailBoxFullName = sqliteDB.GetFullNameFromPathName(mailBoxPathName);
 
             if (string.IsNullOrEmpty(mailBoxFullName))
             {
@@ -136,7 +134,7 @@ namespace PelveTra
             {
                 try
                 {
-                    m_imapClient.Select("Inbox");
+                    m_imapClient.Select(MailBoxName.INBOX_FULLNAME);
                 }
                 catch (Exception)
                 {
@@ -152,7 +150,7 @@ namespace PelveTra
 
             try
             {
-                IMail tempMail = new Limilabs.Mail.MailBuilder().CreateFromEmlFile(localMailFilePath);
+                IMail tempMail = new MailBuilder().CreateFromEmlFile(localMailFilePath);
 
                 // UploadMessage appends to whichever folder was selected above.
                 uid = m_imapClient.UploadMessage(tempMail);
@@ -184,9 +182,9 @@ namespace PelveTra
 
                 // Built with Windows separators so its length matches the prefix of the parent
                 // path.
-                String tempstr = Path.Combine(GlobalVars.BackupPath, HelperUtilities.GetNormalizedFolderName(m_userAccount)) + @"\mail\";
+                String mailRootPath = Path.Combine(GlobalVars.BackupPath, HelperUtilities.GetNormalizedFolderName(m_userAccount)) + @"\mail\";
 
-                String result = mailBoxPath.Substring(tempstr.Length);
+                String result = mailBoxPath.Substring(mailRootPath.Length);
 
                 return result.Replace(@"\", "/");
             }

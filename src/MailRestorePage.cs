@@ -109,18 +109,18 @@ namespace PelveTra
             if (mailRestoreAPI.Authenticate())
             {
                 List<FolderInfo> folders = mailRestoreAPI.GetAllFolders();
-                IList<FolderInfo> sortedFolders = folders.OrderBy(f => f.Name).ToList<FolderInfo>();
+                IList<FolderInfo> sortedFolders = folders.OrderBy(f => f.Name).ToList();
 
                 // The "[Gmail]" container folder is dropped from the list. SingleOrDefault throws
                 // if more than one folder has this name.
-                FolderInfo tmp = sortedFolders.SingleOrDefault(f => f.Name == "[Gmail]");
-                if ( tmp != null)
+                FolderInfo gmailFolder = sortedFolders.SingleOrDefault(f => f.Name == MailBoxName.GMAIL_FULLNAME);
+                if ( gmailFolder != null)
                 {
-                    sortedFolders.Remove(tmp);
+                    sortedFolders.Remove(gmailFolder);
                 }
                
                 //let inbox be the first item in the collection
-                FolderInfo inboxFolder = sortedFolders.SingleOrDefault(f => f.Name == "Inbox");
+                FolderInfo inboxFolder = sortedFolders.SingleOrDefault(f => f.Name == MailBoxName.INBOX_FULLNAME);
                 // Inbox is moved to the front, and the other folders keep their name order.
                 if (inboxFolder != null)
                 {
@@ -201,8 +201,8 @@ namespace PelveTra
                 SetMailListViewToMailFormat();
             }
 
-            // The box is cleared so an old query is not shown against a new folder. LoadMails has
-            // already reset the stored query.
+            // The box is cleared so an old query is not shown against a new folder. On a selection,
+            // LoadMails has already reset the stored query.
             searchTextBox.Text = string.Empty;
         }
 
@@ -214,7 +214,7 @@ namespace PelveTra
 
             // This check must match the one in DisplayMailsInListView, so the first column's
             // header agrees with its contents.
-            if (m_mailBoxFolderFullName == "[Gmail]/Sent Mail")
+            if (m_mailBoxFolderFullName == MailBoxName.SENTMAIL_FULLNAME)
             {
                 mailsListView.Columns.Add("To ", 160, HorizontalAlignment.Left);
             }
@@ -240,7 +240,7 @@ namespace PelveTra
                     
                     // Sent mail shows the recipient and every other folder shows the sender,
                     // matching the header set in SetMailListViewToMailFormat.
-                    if (m_mailBoxFolderFullName == "[Gmail]/Sent Mail")
+                    if (m_mailBoxFolderFullName == MailBoxName.SENTMAIL_FULLNAME)
                     {
                         senderOrRecver = mail.To;
                     }
@@ -335,8 +335,8 @@ namespace PelveTra
 
         private void searchTextBox_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Character 13 is the carriage return sent by the Enter key.
-            if (e.KeyChar == 13)
+            // The carriage return sent by the Enter key.
+            if (e.KeyChar == (char)Keys.Return)
             {
                 LoadSearchMails(searchTextBox.Text, 0);
             }
@@ -396,8 +396,7 @@ namespace PelveTra
             {
                 // Tag holds the mail's path relative to the account's "mail" folder under the
                 // backup path. It is set in DisplayMailsInListView.
-                string path =  (Path.Combine(localBackupPath, listViewItem.Tag.ToString()));
-                restorePaths.Add(path);
+                restorePaths.Add(Path.Combine(localBackupPath, listViewItem.Tag.ToString()));
             }
 
             BackgroundWorker worker = new BackgroundWorker();
@@ -436,13 +435,13 @@ namespace PelveTra
                         worker.ReportProgress(0, restoreMsg);
 
                         //start to restore
-                        bool isFinished = mailRestoreAPI.RestoreMail(item);          
-                        if(!isFinished)
+                        bool isRestored = mailRestoreAPI.RestoreMail(item);          
+                        if(!isRestored)
                             Interlocked.Increment(ref m_errorCount);
 
                         //log
                         string logMsg = "Restore mail:   " + item;
-                        if (isFinished)
+                        if (isRestored)
                             logMsg += "   successfully." + Environment.NewLine;
                         else
                             logMsg += "   failed." + Environment.NewLine;

@@ -163,7 +163,7 @@ namespace PelveTra
                 {
                     //Since the mail is descending order in DB, ascending order in IMAP
                     selectMailCommand.Parameters.Add(new SQLiteParameter("@Mailbox", mailboxFullName));
-                    //Descending order, start index is the last uid + 1 of client side
+                    //Descending order, start index is the number of rows skipped
                     selectMailCommand.Parameters.Add(new SQLiteParameter("@StartIdx", startIdx));
                     selectMailCommand.Parameters.Add(new SQLiteParameter("@Count", count));
 
@@ -315,7 +315,7 @@ namespace PelveTra
         public void InsertMailBoxToDBIfNotExist(Limilabs.Client.IMAP.FolderInfo mailboxFolder)
         {
             // The bare "[Gmail]" parent folder never gets a row in the mailbox table.
-            if (mailboxFolder.Name == "[Gmail]")  //some account does not need creating [Gmail]
+            if (mailboxFolder.Name == MailBoxName.GMAIL_FULLNAME)  //some account does not need creating [Gmail]
             {
                 return;
             }
@@ -357,15 +357,15 @@ namespace PelveTra
                         int isBackup = 1;
                         // Only these three Gmail folders take their flag from the app config.
                         // Every other folder is always backed up.
-                        if ( mailboxFolder.Name == "[Gmail]/All Mail" )
+                        if ( mailboxFolder.Name == MailBoxName.ALLMAIL_FULLNAME )
                         {
                             isBackup = AppConfigManagement.shouldBackupGmailAllMailFolder();
                         }
-                        if( mailboxFolder.Name == "[Gmail]/Spam" )
+                        if( mailboxFolder.Name == MailBoxName.SPAM_FULLNAME )
                         {
                             isBackup = AppConfigManagement.shouldBackupGmailSpamFolder();
                         }
-                        if( mailboxFolder.Name == "[Gmail]/Trash")
+                        if( mailboxFolder.Name == MailBoxName.TRASH_FULLNAME)
                         {
                             isBackup = AppConfigManagement.shouldBackupGmailTrashFolder();
                         }
@@ -383,13 +383,13 @@ namespace PelveTra
                     }
                 }
 				//Gmail account does not work on this:
-				else if (!mailboxFolder.Name.StartsWith("[Gmail]") && mailboxFolder.Name.Contains("/"))
+				else if (!mailboxFolder.Name.StartsWith(MailBoxName.GMAIL_FULLNAME) && mailboxFolder.Name.Contains("/"))
 				{
 					// For an existing nested non-Gmail folder, the stored local name is compared
 					// with a freshly normalised one. If they differ, the row takes the new name
 					// and lastuid goes back to 0, so the folder is synced again from the start.
-					string fParentName = GetPathNameFromFullName(mailboxFolder.Name);
-					if (fParentName != MailBoxName.GetNormalizedPathNameForMailbox(mailboxFolder))
+					string storedPathName = GetPathNameFromFullName(mailboxFolder.Name);
+					if (storedPathName != MailBoxName.GetNormalizedPathNameForMailbox(mailboxFolder))
 					{
 						sqlText = "UPDATE mailbox SET pathname=@PATHNAME, lastuid=@LASTUID WHERE fullname = @FULLNAME";
 						using (SQLiteCommand cmd = new SQLiteCommand(sqlText, sqliteConn))
