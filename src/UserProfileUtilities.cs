@@ -22,9 +22,8 @@ namespace PelveTra
             userProfile.Name = user.Name.FullName;
             userProfile.Domain = domainName;
             userProfile.OrgUnitPath = user.OrgUnitPath;
-            // Suspended is nullable, so null counts as not suspended. True maps to 1 and anything
-            // else to 0.
-            userProfile.CloudStatus = (UserCloudStatus)(user.Suspended == true ? 1 : 0);   //cannot assign using bool variable
+            // Suspended is nullable, so null counts as not suspended.
+            userProfile.CloudStatus = user.Suspended == true ? UserCloudStatus.Suspended : UserCloudStatus.Normal;
             // A new profile always starts Inactive, whatever its cloud status.
             userProfile.BackupStatus = UserBackupStatus.Inactive;
             return userProfile;
